@@ -152,7 +152,7 @@ public class gestion : MonoBehaviour
         // count from the last display.
         maxEcole = ecole.Length;
 
-        if (maxEcole > 0)
+        if (maxEcole > 1)
         {
 
             // Shows the page as one-based over the real count, e.g. "2/3".
@@ -208,7 +208,7 @@ public class gestion : MonoBehaviour
         avsIndice.text = (avsModifInt + 1) + "/" + (maxAvs - 1);
 
         Debug.Log(maxAvs - 1);
-        if (maxAvs > 0)
+        if (maxAvs > 1)
         {
 
 
@@ -375,9 +375,8 @@ public class gestion : MonoBehaviour
                                             //Data 7
                                             if (Regex.IsMatch(data[7], notificationFiltre.text) || notificationFiltre.text == string.Empty)
                                             {
-                                                // b counts shown rows and becomes the button id, but
-                                                // when a filter hides rows it does not match the
-                                                // record's index in the file.
+                                                // b counts shown rows for the layout; the button id is
+                                                // the record's index in the file.
                                                 b++;
                                                 x = 0;
                                                 GameObject go = Instantiate(go1.transform.Find("ligne").gameObject) as GameObject;
@@ -391,7 +390,7 @@ public class gestion : MonoBehaviour
 
                                                 Debug.Log(b );
 
-                                                go.transform.Find("Button").GetComponent<ficheEtudiant>().id = b;
+                                                go.transform.Find("Button").GetComponent<ficheEtudiant>().id = Array.IndexOf(eleve, item);
                                                 
                                                 go.tag = "studentTab";
 
