@@ -6,6 +6,7 @@ public class date : MonoBehaviour
 {
     private InputField str;
     private TextEditor editor;
+    private int length;
 
     private void Start()
     {
@@ -15,11 +16,13 @@ public class date : MonoBehaviour
 
     private void Update()
     {
-        // Appends "/" once the field holds exactly two characters, typed after a day value.
-        if (str.text.Length == 2)
+        // Appends "/" when the field grows to two characters, typed after a day value; not when
+        // the user erases back to two.
+        if (str.text.Length == 2 && length < 2)
         {
             add();
         }
+        length = str.text.Length;
     }
 
     private void add()

@@ -121,8 +121,8 @@ public class gestion : MonoBehaviour
     public void nextEcole()
     {
         // maxEcole counts the trailing empty piece, so the wrap uses maxEcole - 1; with three
-        // schools, maxEcole is 4 and index 2 wraps to 0.
-        ecoleModifInt = (ecoleModifInt + 1) % (maxEcole - 1);
+        // schools, maxEcole is 4 and index 2 wraps to 0. With no school it stays on 0.
+        ecoleModifInt = (ecoleModifInt + 1) % Math.Max(maxEcole - 1, 1);
 
         setEcoleData();
     }
@@ -177,7 +177,7 @@ public class gestion : MonoBehaviour
     {
 
         // Same wrap as schools; maxAvs includes the trailing empty piece.
-        avsModifInt = (avsModifInt + 1) % (maxAvs - 1);
+        avsModifInt = (avsModifInt + 1) % Math.Max(maxAvs - 1, 1);
 
         setAvsData();
     }

@@ -273,12 +273,12 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void DeletingTheLastSchoolAndAvsShowsTheEmptyPages()
+    public void DeletingTheLastSchoolAndAvsShowsTheEmptyPagesAndNextStaysThere()
     {
         Write("ecole.txt", "Jean Jaures%%Lyon!!");
         Write("avs.txt", "Dupont%%Jean%%30/06/2027!!");
-        string shown = Do("click uiGestion.goToSchool", "click uiGestion.gererEcoles", "click gestion.supprEcole",
-            "click uiGestion.goToAvs", "click uiGestion.gererAvs", "click gestion.supprAvs");
+        string shown = Do("click uiGestion.goToSchool", "click uiGestion.gererEcoles", "click gestion.supprEcole", "click gestion.nextEcole",
+            "click uiGestion.goToAvs", "click uiGestion.gererAvs", "click gestion.supprAvs", "click gestion.nextAvs");
 
         Assert.DoesNotContain("Exception", shown);
         Assert.Equal("0/0 Pas D'école", School());
