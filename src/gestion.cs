@@ -88,9 +88,9 @@ public class gestion : MonoBehaviour
         {
             string[] g = item.Split(new string[] { saveSeparator }, StringSplitOptions.None);
 
-            if (g[0].ToString() != string.Empty)
+            if (g[0] != string.Empty)
             {
-                allAvs.options.Add(new Dropdown.OptionData() { text = g[0].ToString() });
+                allAvs.options.Add(new Dropdown.OptionData() { text = g[0] });
             }
 
         }
@@ -108,9 +108,9 @@ public class gestion : MonoBehaviour
         {
             string[] g = item.Split(new string[] { saveSeparator }, StringSplitOptions.None);
 
-            if (g[0].ToString() != string.Empty)
+            if (g[0] != string.Empty)
             {
-                allEcole.options.Add(new Dropdown.OptionData() { text = g[0].ToString() });
+                allEcole.options.Add(new Dropdown.OptionData() { text = g[0] });
             }
 
         }
@@ -379,7 +379,7 @@ public class gestion : MonoBehaviour
                                                 // the record's index in the file.
                                                 b++;
                                                 x = 0;
-                                                GameObject go = Instantiate(go1.transform.Find("ligne").gameObject) as GameObject;
+                                                GameObject go = Instantiate(go1.transform.Find("ligne").gameObject);
                                                 
                                                 go.transform.parent = go1.transform;
                                                
