@@ -83,7 +83,6 @@ public class gestion : MonoBehaviour
         // file.
         allAvs.options.Add(new Dropdown.OptionData() { text = "Pas d`avs" });
 
-        int count = 1;
         foreach (var item in avs)
         {
             string[] g = item.Split(new string[] { saveSeparator }, StringSplitOptions.None);
@@ -165,11 +164,11 @@ public class gestion : MonoBehaviour
         }
         else
         {
-            ecoleIndice.text = 0 + "/" + 0;
+            ecoleIndice.text = "0/0";
             ecoleModifIF.text = "Pas";
             ecoleModifTXT.text = "D'école";
 
-            totalEcole.text = "Total école : \n" + 0;
+            totalEcole.text = "Total école : \n0";
         }
     }
 
@@ -215,7 +214,6 @@ public class gestion : MonoBehaviour
             avsNomIF.text = avsInfo[0];
             avsPrenomIF.text = avsInfo[1];
             avsDateFIF.text = avsInfo[2];
-            maxAvs = avs.Length;
 
 
             totalAvs.text = "Total AVS: \n" + (maxAvs - 1);
@@ -225,8 +223,7 @@ public class gestion : MonoBehaviour
             avsNomIF.text = "Vide";
             avsPrenomIF.text = "Vide";
             avsDateFIF.text = "Vide";
-            maxAvs = avs.Length;
-            totalAvs.text = "Total AVS: \n" + 0;
+            totalAvs.text = "Total AVS: \n0";
         }
     }
 
