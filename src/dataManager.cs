@@ -36,14 +36,14 @@ public class dataManager : MonoBehaviour
         {
             // Field order is nom, prenom, classe, dateN, trouble, avs, ecole, notification; the
             // list and detail sheet read by these indexes.
-            string[] g = { nom.text, prenom.text, classe.options[classe.value].text, dateN.text, trouble.options[trouble.value].text, avs.options[avs.value].text, ecole.options[ecole.value].text, notification.text };
+            string[] fields = { nom.text, prenom.text, classe.options[classe.value].text, dateN.text, trouble.options[trouble.value].text, avs.options[avs.value].text, ecole.options[ecole.value].text, notification.text };
 
             // Reads the whole file and writes it back with one record appended, so the file must
             // already exist.
-            string gg = File.ReadAllText(Application.streamingAssetsPath + "/data.txt") +
-              string.Join(separator, g) +
+            string content = File.ReadAllText(Application.streamingAssetsPath + "/data.txt") +
+              string.Join(separator, fields) +
               endln;
-            File.WriteAllText(Application.streamingAssetsPath + "/data.txt", gg);
+            File.WriteAllText(Application.streamingAssetsPath + "/data.txt", content);
 
             nom.text = string.Empty;
             prenom.text = string.Empty;
@@ -80,12 +80,12 @@ public class dataManager : MonoBehaviour
             validation2.GetComponent<Text>().color = Color.green;
             validation2.text = "Enregistrement Reussie";
 
-            string[] g = { nomA.text, prenomA.text, dateFin.text };
+            string[] fields = { nomA.text, prenomA.text, dateFin.text };
 
-            string gg = File.ReadAllText(Application.streamingAssetsPath + "/avs.txt") +
-              string.Join(separator, g) +
+            string content = File.ReadAllText(Application.streamingAssetsPath + "/avs.txt") +
+              string.Join(separator, fields) +
               endln;
-            File.WriteAllText(Application.streamingAssetsPath + "/avs.txt", gg);
+            File.WriteAllText(Application.streamingAssetsPath + "/avs.txt", content);
 
             // Rebuilds the assistant dropdown so the new entry can be picked at once.
             FindObjectOfType<gestion>().setDropdown(FindObjectOfType<gestion>().separeAvs());
@@ -113,12 +113,12 @@ public class dataManager : MonoBehaviour
         if (nomEcole.text != string.Empty)
         {
 
-            string[] g = { nomEcole.text, villeE.options[villeE.value].text };
+            string[] fields = { nomEcole.text, villeE.options[villeE.value].text };
 
-            string gg = File.ReadAllText(Application.streamingAssetsPath + "/ecole.txt") +
-              string.Join(separator, g) +
+            string content = File.ReadAllText(Application.streamingAssetsPath + "/ecole.txt") +
+              string.Join(separator, fields) +
               endln;
-            File.WriteAllText(Application.streamingAssetsPath + "/ecole.txt", gg);
+            File.WriteAllText(Application.streamingAssetsPath + "/ecole.txt", content);
 
             // Rebuilds the school dropdown with the new school.
             FindObjectOfType<gestion>().setDropdownEcole(FindObjectOfType<gestion>().separeEcole());
