@@ -85,11 +85,11 @@ public class gestion : MonoBehaviour
 
         foreach (var item in avs)
         {
-            string[] g = item.Split(new string[] { saveSeparator }, StringSplitOptions.None);
+            string[] fields = item.Split(new string[] { saveSeparator }, StringSplitOptions.None);
 
-            if (g[0] != string.Empty)
+            if (fields[0] != string.Empty)
             {
-                allAvs.options.Add(new Dropdown.OptionData() { text = g[0] });
+                allAvs.options.Add(new Dropdown.OptionData() { text = fields[0] });
             }
 
         }
@@ -105,11 +105,11 @@ public class gestion : MonoBehaviour
 
         foreach (var item in ecole)
         {
-            string[] g = item.Split(new string[] { saveSeparator }, StringSplitOptions.None);
+            string[] fields = item.Split(new string[] { saveSeparator }, StringSplitOptions.None);
 
-            if (g[0] != string.Empty)
+            if (fields[0] != string.Empty)
             {
-                allEcole.options.Add(new Dropdown.OptionData() { text = g[0] });
+                allEcole.options.Add(new Dropdown.OptionData() { text = fields[0] });
             }
 
         }
@@ -322,15 +322,15 @@ public class gestion : MonoBehaviour
     {
         FindObjectOfType<uiGestion>().closeFiltre();
 
-        GameObject[] list = GameObject.FindGameObjectsWithTag("studentTab");
+        GameObject[] rows = GameObject.FindGameObjectsWithTag("studentTab");
 
         int studentY = 95;
 
-        if (list.Length > 0)
+        if (rows.Length > 0)
         {
-            foreach (GameObject go in list)
+            foreach (GameObject row in rows)
             {
-                Destroy(go);
+                Destroy(row);
             }
         }
 
@@ -339,7 +339,7 @@ public class gestion : MonoBehaviour
         string[] eleve = separeEleve();
 
         // taille du tableau en y
-        GameObject go1 = GameObject.Find("ContentE");
+        GameObject content = GameObject.Find("ContentE");
 
 
         foreach (var item in eleve)
@@ -376,49 +376,49 @@ public class gestion : MonoBehaviour
                                                 // the record's index in the file.
                                                 b++;
                                                 x = 0;
-                                                GameObject go = Instantiate(go1.transform.Find("ligne").gameObject);
+                                                GameObject row = Instantiate(content.transform.Find("ligne").gameObject);
                                                 
-                                                go.transform.parent = go1.transform;
+                                                row.transform.parent = content.transform;
                                                
 
                                                 // Rows start 435 units above the anchor and step
                                                 // down 65 each.
-                                                go.transform.position = new Vector3(GameObject.Find("positionLigne").transform.position.x, GameObject.Find("positionLigne").transform.position.y+435-65*b);
+                                                row.transform.position = new Vector3(GameObject.Find("positionLigne").transform.position.x, GameObject.Find("positionLigne").transform.position.y+435-65*b);
 
                                                 Debug.Log(b );
 
-                                                go.transform.Find("Button").GetComponent<ficheEtudiant>().id = Array.IndexOf(eleve, item);
+                                                row.transform.Find("Button").GetComponent<ficheEtudiant>().id = Array.IndexOf(eleve, item);
                                                 
-                                                go.tag = "studentTab";
+                                                row.tag = "studentTab";
 
-                                                foreach (var item2 in data)
+                                                foreach (var field in data)
                                                 {
                                                     switch (x)
                                                     {
 
                                                         case 0:
-                                                            go.transform.Find("nom").GetComponent<Text>().text = item2;
+                                                            row.transform.Find("nom").GetComponent<Text>().text = field;
                                                             break;
                                                         case 1:
-                                                            go.transform.Find("prenom").GetComponent<Text>().text = item2;
+                                                            row.transform.Find("prenom").GetComponent<Text>().text = field;
                                                             break;
                                                         case 2:
-                                                            go.transform.Find("classe").GetComponent<Text>().text = item2;
+                                                            row.transform.Find("classe").GetComponent<Text>().text = field;
                                                             break;
                                                         case 3:
-                                                            go.transform.Find("dateN").GetComponent<Text>().text = item2;
+                                                            row.transform.Find("dateN").GetComponent<Text>().text = field;
                                                             break;
                                                         case 4:
-                                                            go.transform.Find("trouble").GetComponent<Text>().text = item2;
+                                                            row.transform.Find("trouble").GetComponent<Text>().text = field;
                                                             break;
                                                         case 5:
-                                                            go.transform.Find("avs").GetComponent<Text>().text = item2;
+                                                            row.transform.Find("avs").GetComponent<Text>().text = field;
                                                             break;
                                                         case 6:
-                                                            go.transform.Find("ecole").GetComponent<Text>().text = item2;
+                                                            row.transform.Find("ecole").GetComponent<Text>().text = field;
                                                             break;
                                                         case 7:
-                                                            go.transform.Find("notification").GetComponent<Text>().text = item2;
+                                                            row.transform.Find("notification").GetComponent<Text>().text = field;
                                                             break;
                                                         default:
                                                             break;
@@ -441,7 +441,7 @@ public class gestion : MonoBehaviour
         }
 
         // Content height grows 75 per row beyond the first, from a 95 base.
-        go1.GetComponent<RectTransform>().sizeDelta = new Vector2(1520, studentY + (b * 75));
+        content.GetComponent<RectTransform>().sizeDelta = new Vector2(1520, studentY + (b * 75));
 
     }
 
