@@ -33,9 +33,9 @@ public class StudentSheet : MonoBehaviour
         File.WriteAllText(Application.streamingAssetsPath + "/data.txt", t);
         FindObjectOfType<uiGestion>().closeFicheEtu();
 
-        GameObject[] nameTag = GameObject.FindGameObjectsWithTag("studentTab");
+        GameObject[] rows = GameObject.FindGameObjectsWithTag("studentTab");
 
-        foreach (GameObject item in nameTag)
+        foreach (GameObject item in rows)
         {
         
             // Rows are destroyed before setStudentText recreates them from the rewritten file.

@@ -4,13 +4,13 @@ using UnityEngine.UI;
 
 public class date : MonoBehaviour
 {
-    private InputField str;
+    private InputField input;
     private TextEditor editor;
     private int length;
 
     private void Start()
     {
-        str = GetComponent<InputField>();
+        input = GetComponent<InputField>();
         
     }
 
@@ -18,16 +18,16 @@ public class date : MonoBehaviour
     {
         // Appends "/" when the field grows to two characters, typed after a day value; not when
         // the user erases back to two.
-        if (str.text.Length == 2 && length < 2)
+        if (input.text.Length == 2 && length < 2)
         {
             add();
         }
-        length = str.text.Length;
+        length = input.text.Length;
     }
 
     private void add()
     {
-        str.text = str.text + "/";
+        input.text = input.text + "/";
         TextEditor editor = (TextEditor)GUIUtility.GetStateObject(typeof(TextEditor), GUIUtility.keyboardControl);
         Debug.Log(editor.cursorIndex);
     }

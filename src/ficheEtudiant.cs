@@ -15,8 +15,8 @@ public class ficheEtudiant : MonoBehaviour
         GetComponent<Button>().onClick.AddListener(() => affiche(id));
 
         // Finds the sheet even while inactive, then uses the first one found.
-        StudentSheet[] stuff = Resources.FindObjectsOfTypeAll<StudentSheet>();
-        ficheEtu = stuff[0].gameObject;
+        StudentSheet[] sheets = Resources.FindObjectsOfTypeAll<StudentSheet>();
+        ficheEtu = sheets[0].gameObject;
     }
 
     // Update is called once per frame

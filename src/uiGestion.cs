@@ -49,9 +49,9 @@ public class uiGestion : MonoBehaviour
         avsMenu.SetActive(false);
         eleveMenu.SetActive(false);
 
-        GameObject[] nameTag = GameObject.FindGameObjectsWithTag("studentTab");
+        GameObject[] rows = GameObject.FindGameObjectsWithTag("studentTab");
 
-        foreach (GameObject item in nameTag)
+        foreach (GameObject item in rows)
         {
 
             Destroy(item);
